@@ -1,0 +1,17 @@
+// The start: plays the game from standard input, one command a line (see README); --log shows the game's log on standard error.
+using System;
+using UnityEngine;
+
+public static class Program {
+	public static void Main (string[] args) {
+		if (Array.IndexOf(args, "--log") >= 0) {
+			Debug.output = Console.Error;
+		}
+		var host = new Host(Console.Out);
+		host.Start();
+		string line;
+		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit") {
+			host.Execute(line);
+		}
+	}
+}
