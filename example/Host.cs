@@ -94,15 +94,23 @@ public class Host {
 			Input.PressKey(key);
 			break;
 		case "slide":
+			if (!hasNumber) {
+				output.WriteLine("slide NAME VALUE");
+				return;
+			}
 			Slider slider = Pick<Slider>(name);
-			if (slider == null || !hasNumber) {
+			if (slider == null) {
 				return;
 			}
 			slider.value = number;
 			break;
 		case "toggle":
+			if (w.Length < 3 || w[2] != "on" && w[2] != "off") {
+				output.WriteLine("toggle NAME on|off");
+				return;
+			}
 			Toggle toggle = Pick<Toggle>(name);
-			if (toggle == null || (w.Length < 3 || w[2] != "on" && w[2] != "off")) {
+			if (toggle == null) {
 				return;
 			}
 			toggle.isOn = w[2] == "on";
@@ -151,13 +159,18 @@ public class Host {
 	// The last created usable one (active, interactable, no CanvasGroup above it blocking) of that name.
 	T Pick<T> (string name) where T : Selectable {
 		var found = Engine.Objects.Where(o => Is(o, name)).Select(o => o.GetComponent<T>()).Where(c => c != null).ToList();
-		T usable = found.LastOrDefault(c => c.gameObject.activeInHierarchy && c.interactable && !Blocked(c.transform));
+		T usable = found.LastOrDefault(Usable);
 		if (found.Count == 0) {
 			output.WriteLine("no " + typeof(T).Name.ToLower() + " named " + name + " here");
 		} else if (usable == null) {
 			output.WriteLine(name + " can't be used now");
 		}
 		return usable;
+	}
+
+	// Active, interactable, not blocked by a CanvasGroup; a button also needs its image (what takes the tap).
+	static bool Usable (Selectable c) {
+		return c.gameObject.activeInHierarchy && c.interactable && !Blocked(c.transform) && (!(c is Button) || c.image != null && c.image.enabled);
 	}
 
 	GameObject Find (string name) {
@@ -225,7 +238,7 @@ public class Host {
 			} else if (control is Toggle) {
 				sprite = ((Toggle)control).isOn ? "=on" : "=off";
 			}
-			if (control != null && control.interactable && !Blocked(go.transform)) {
+			if (control != null && Usable(control)) {
 				buttons.Add(go.name + sprite);
 			} else if (sprite != "" && go.GetComponentInParent<Button>() == null) {
 				images.Add(go.name + sprite);

@@ -11,7 +11,12 @@ public static class Program {
 		host.Start();
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit") {
-			host.Execute(line);
+			try {
+				host.Execute(line);
+			} catch (Exception e) {
+				// As the engine does, an error in the game's code is logged and play goes on.
+				Console.WriteLine("error: " + e);
+			}
 		}
 	}
 }

@@ -19,6 +19,8 @@ public static class Scenes {
 	}
 
 	static void MainMenu () {
+		// A scene file would make the managers on every load and their Awake would drop the copies:
+		// making them once comes to the same.
 		if (ResourceProvider.sharedInstance == null) {
 			Managers();
 		}

@@ -34,6 +34,7 @@ public class Renew : Spell {
 	}
 
 	public override void Update() {
+		base.Update();
 
 		// Ticks at 2, 4, 6, 8, 10 and 12 seconds. At most one tick fires per Update.
 		if (currentDuration > 2.0f * (ticksDone + 1)) {
@@ -42,7 +43,6 @@ public class Renew : Spell {
 			DidHealForAmount(healValue / 6.0f);
 			ticksDone++;
 		}
-		base.Update();
 	}
 
 

@@ -163,8 +163,8 @@ public class CharacterTests : TestGame {
 		party [3].health = 50f;
 		Cast (new Renew (), c);
 		Engine.Run (16f);
-		// Five ticks: the one due at 12 s would need an Update after the spell finished.
-		Assert.Equal (60f, c.health, 3);
+		// All six ticks, the last at 12 s as the Renew finishes.
+		Assert.Equal (70f, c.health, 3);
 		Assert.NotNull (party [3].frame.HasFrameEffectOfType (FrameEffectType.Renew));
 	}
 

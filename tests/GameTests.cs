@@ -126,6 +126,31 @@ public class GameTests : TestGame {
 	}
 
 	[Fact]
+	public void InfoAlertShowsTheDebuffsAndTheBackKeyClosesIt () {
+		Fight(14);
+		InnerBoss boss = GameState.sharedInstance.boss.innerBoss;
+		string shown = Run("click Info\nshow");
+		Assert.Contains(boss.debuffString, shown);
+		Assert.Contains("DebuffImage0=" + boss.debuffSprite.name, shown);
+		Assert.True(GameState.sharedInstance.paused);
+		Assert.DoesNotContain(boss.debuffString, Run("key Escape\nshow"));
+		Assert.False(GameState.sharedInstance.paused);
+		Assert.Contains(T("Gameplay.Paused"), Run("key Escape\nshow"));
+	}
+
+	[Fact]
+	public void DispelTakesACurseOff () {
+		Progress(1);
+		State.currentlySelectedSpells[2] = SpellType.Dispel;
+		Fight(1);
+		GameState.sharedInstance.characters[1].AddHarmfulFrameEffect(FrameEffect.FrameEffectOfType(FrameEffectType.Plague));
+		Assert.Contains("Healer1 100/100 [Plague]", Run("show"));
+		string shown = Run("tap Healer1\nclick Spell2\nshow");
+		Assert.Matches(@"Healer1 \d+/100 selected\n", shown);
+		Assert.Contains("Spell2=dispelSprite", shown);
+	}
+
+	[Fact]
 	public void WonFightUnlocksTheNextBossAndItsSpell () {
 		Fight(0);
 		Run("tap Tank1");

@@ -52,7 +52,8 @@ public class LanguageTests : TestGame {
 
 	[Fact]
 	public void ChosenLanguageRelocalizesTheMenuAndSurvivesARestart () {
-		Assert.Contains("\n  " + ResourceProvider.sharedInstance.languageManager.GetTextValue("MainMenu.Play") + "\n", Run("wait 2\nshow"));
+		string before = Run("wait 2\nshow");
+		Assert.Contains("\n  " + ResourceProvider.sharedInstance.languageManager.GetTextValue("MainMenu.Play") + "\n", before);
 		string shown = Run("click Settings\nclick Language\nclick Russian\nclick Confirm\nclick Settings\nshow");
 		Assert.Contains("\n  Играть\n  Обучение\n  Таланты\n  Настройки\n  Убрать рекламу\n", shown);
 		Assert.Contains("\n  Язык\n", shown);
@@ -61,8 +62,7 @@ public class LanguageTests : TestGame {
 		Assert.Same(ResourceProvider.sharedInstance.russianFont, menu.playButtonText.font);
 
 		Restart();
-		string again = Run("wait 2\nshow"); System.Console.WriteLine(again + PlayerPrefs.GetString("lang") + System.IO.File.ReadAllText(dataDir + "/PlayerPrefs.txt"));
-		Assert.Contains("\n  Играть\n", again);
+		Assert.Contains("\n  Играть\n", Run("wait 2\nshow"));
 		Assert.Equal("ru-RU", ResourceProvider.sharedInstance.languageManager.LoadedLanguage);
 		Assert.Same(ResourceProvider.sharedInstance.russianFont, Object.FindObjectOfType<MainMenuSceneManager>().playButtonText.font);
 	}
