@@ -332,6 +332,9 @@ public class Player : MonoBehaviour {
     soulwellUp = true;
     soulwellDurationLeft = new Soulwell().duration;
 
+    if (soulwellRoutine != null) {
+      StopCoroutine(soulwellRoutine);
+    }
     soulwellRoutine = ProcessSoulwell();
     StartCoroutine(soulwellRoutine);
   }

@@ -182,6 +182,20 @@ public class CharacterTests : TestGame {
 		Assert.Equal (70f, party [2].health);
 	}
 
+	[Fact]
+	public void RecastSoulwellReplacesTheRunningOne () {
+		Fight (14);
+		gs.boss.enabled = false;
+		gs.player.ResolveHealingSpell (new Soulwell ());
+		Engine.Run (29.9f);
+		gs.player.ResolveHealingSpell (new Soulwell ());
+		Engine.Run (30.5f);
+		Assert.False (gs.player.soulwellUp);
+		party [0].health = 50f;
+		Engine.Run (3f);
+		Assert.Equal (50f, party [0].health);
+	}
+
 	// ---- Death
 
 	[Fact]

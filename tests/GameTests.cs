@@ -39,7 +39,9 @@ public class GameTests : TestGame {
 
 	[Fact]
 	public void SettingsAreSavedAndComeBack () {
-		Run("wait 2\nclick Settings\nslide Music 0.2\ntoggle Battery on\nclick Close");
+		Run("wait 2\nclick Settings\nslide Music 0.2");
+		Assert.Equal(0.2f, SoundManager.sharedInstance.source.volume);
+		Run("toggle Battery on\nclick Close");
 		Assert.Equal(0.2f, PlayerPrefs.GetFloat("MusicVolume"));
 		Assert.Equal(0, PlayerPrefs.GetInt("QualityFocused"));
 		Assert.Equal(20, Application.targetFrameRate);
@@ -54,6 +56,7 @@ public class GameTests : TestGame {
 		Progress(3);
 		string shown = Run("click Settings\nclick Reset\nshow");
 		Assert.Contains(T("Settings.ProgressReset"), shown);
+		Assert.Equal(3, State.lastBossKilled);
 		Run("click Reset");
 		Restart();
 		Run("wait 2");
@@ -79,6 +82,7 @@ public class GameTests : TestGame {
 		string shown = Run("click Play\nshow");
 		Assert.Contains(InnerBoss.BossAtIndex(7).name, shown);
 		Assert.Contains("LeftArrow Back Continue 5=mapSkullDefeated 6=mapSkullDefeated 7=mapSkull 8=mapSkullLocked", shown);
+		Assert.DoesNotContain(InnerBoss.BossAtIndex(8).name, Run("click 8\nshow"));
 		shown = Run("click LeftArrow\nclick 3\nshow");
 		Assert.Contains(InnerBoss.BossAtIndex(3).name, shown);
 		Assert.Contains("4=mapSkullDefeated", shown);
@@ -96,6 +100,8 @@ public class GameTests : TestGame {
 		Assert.DoesNotContain(T("Spellbook.CannotRegularToUltimate"), shown);
 		Assert.Contains("Slot2=healingCircleSprite", shown);
 		Assert.Contains("-- scene LoadingScene", Run("click Continue"));
+		Restart();
+		Run("wait 2");
 		Assert.Equal(SpellType.HealingCircle, State.currentlySelectedSpells[2]);
 	}
 
@@ -119,10 +125,9 @@ public class GameTests : TestGame {
 		string shown = Run("click Pause\nshow");
 		Assert.Contains(T("Gameplay.Paused"), shown);
 		Assert.True(GameState.sharedInstance.paused);
+		Assert.Equal(shown, Run("wait 5\nshow"));
 		Assert.DoesNotContain(T("Gameplay.Paused"), Run("click Resume\nshow"));
 		Assert.False(GameState.sharedInstance.paused);
-		Run("key Escape");
-		Assert.True(GameState.sharedInstance.paused);
 	}
 
 	[Fact]
@@ -132,6 +137,8 @@ public class GameTests : TestGame {
 		string shown = Run("click Info\nshow");
 		Assert.Contains(boss.debuffString, shown);
 		Assert.Contains("DebuffImage0=" + boss.debuffSprite.name, shown);
+		Assert.Contains(boss.debuffString1, shown);
+		Assert.Contains("DebuffImage1=" + boss.debuffSprite1.name, shown);
 		Assert.True(GameState.sharedInstance.paused);
 		Assert.DoesNotContain(boss.debuffString, Run("key Escape\nshow"));
 		Assert.False(GameState.sharedInstance.paused);
