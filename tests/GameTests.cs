@@ -123,10 +123,10 @@ public class GameTests : TestGame {
 	public void PauseAndResume () {
 		Fight(0);
 		string shown = Run("click Pause\nshow");
-		Assert.Contains(T("Gameplay.Paused"), shown);
+		Assert.Contains("\n  " + T("Gameplay.Paused") + "\n", shown);
 		Assert.True(GameState.sharedInstance.paused);
 		Assert.Equal(shown, Run("wait 5\nshow"));
-		Assert.DoesNotContain(T("Gameplay.Paused"), Run("click Resume\nshow"));
+		Assert.DoesNotContain("\n  " + T("Gameplay.Paused") + "\n", Run("click Resume\nshow"));
 		Assert.False(GameState.sharedInstance.paused);
 	}
 
@@ -142,7 +142,7 @@ public class GameTests : TestGame {
 		Assert.True(GameState.sharedInstance.paused);
 		Assert.DoesNotContain(boss.debuffString, Run("key Escape\nshow"));
 		Assert.False(GameState.sharedInstance.paused);
-		Assert.Contains(T("Gameplay.Paused"), Run("key Escape\nshow"));
+		Assert.Contains("\n  " + T("Gameplay.Paused") + "\n", Run("key Escape\nshow"));
 	}
 
 	[Fact]
