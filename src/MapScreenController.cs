@@ -145,7 +145,7 @@ public class MapScreenController : MonoBehaviour
 
     public void NextMapButtonPressed()
     {
-        if (settingUp)
+        if (settingUp || rightArrowGroup.alpha == 0)
         {
             return;
         }
@@ -202,7 +202,7 @@ public class MapScreenController : MonoBehaviour
         if (GlobalState.sharedInstance.lastBossKilled + 1 >= (currentMapIndex + 1) * 5 && currentMapIndex != KMAXMAPINDEX)
         {
             // Only alpha changes, so a hidden arrow can still receive taps; NextMapButtonPressed
-            // clamps the index but does not check progress.
+            // ignores them while the arrow is hidden.
             rightArrowGroup.alpha = 1;
         }
         else {

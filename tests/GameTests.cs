@@ -35,6 +35,11 @@ public class GameTests : TestGame {
 		Assert.Contains(InnerBoss.BossAtIndex(0).name, shown);
 		Assert.Contains("0=mapSkull 1=mapSkullLocked", shown);
 		Assert.Contains("[ad] interstitial shown", shown);
+		shown = Run("click RightArrow\nshow");
+		Assert.Contains(InnerBoss.BossAtIndex(0).name, shown);
+		Assert.Contains("0=mapSkull 1=mapSkullLocked", shown);
+		Assert.Contains("-- scene Spellbook", Run("click Continue"));
+		Assert.Equal(0, State.selectedBossIndex);
 	}
 
 	[Fact]
@@ -83,6 +88,7 @@ public class GameTests : TestGame {
 		Assert.Contains(InnerBoss.BossAtIndex(7).name, shown);
 		Assert.Contains("LeftArrow Back Continue 5=mapSkullDefeated 6=mapSkullDefeated 7=mapSkull 8=mapSkullLocked", shown);
 		Assert.DoesNotContain(InnerBoss.BossAtIndex(8).name, Run("click 8\nshow"));
+		Assert.Contains("Map=map1", Run("click LeftArrow\nclick RightArrow\nshow"));
 		shown = Run("click LeftArrow\nclick 3\nshow");
 		Assert.Contains(InnerBoss.BossAtIndex(3).name, shown);
 		Assert.Contains("4=mapSkullDefeated", shown);
