@@ -15,7 +15,7 @@ public static class Program {
 				host.Execute(line);
 			} catch (Exception e) {
 				// As the engine does, an error in the game's code is logged and play goes on.
-				Console.WriteLine("error: " + e);
+				Debug.Log(e);
 			}
 		}
 	}

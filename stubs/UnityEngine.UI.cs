@@ -68,7 +68,7 @@ namespace UnityEngine.UI {
 		public UnityEvent<float> onValueChanged = new UnityEvent<float>();
 		public float value {
 			get { return current; }
-			set { if (current == value) return; current = value; onValueChanged.Invoke(value); }
+			set { value = Mathf.Clamp01(value); if (current == value) return; current = value; onValueChanged.Invoke(value); }
 		}
 	}
 

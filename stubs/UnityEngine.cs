@@ -294,7 +294,10 @@ namespace UnityEngine {
 						.FirstOrDefault(x => x.Name == message && x.GetParameters().Length == args.Length);
 				table[message] = m;
 			}
-			if (m != null) m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
+			// As the engine does, an exception in a script is logged and ends only that callback.
+			try {
+				if (m != null) m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
+			} catch (Exception e) { Debug.Log(e); }
 		}
 
 		// Awake, OnEnable and OnDisable as the object's active state and the behaviour's enabled flag require.
@@ -364,7 +367,9 @@ namespace UnityEngine {
 		static void Step(Coroutine c) {
 			while (!c.done && c.stack.Count > 0) {
 				var e = c.stack.Peek();
-				if (!e.MoveNext()) { c.stack.Pop(); continue; }
+				bool more;
+				try { more = e.MoveNext(); } catch (Exception ex) { Debug.Log(ex); break; }
+				if (!more) { c.stack.Pop(); continue; }
 				if (e.Current is IEnumerator nested) { c.stack.Push(nested); continue; }
 				c.wait = e.Current;
 				c.mark = c.wait is WaitForFixedUpdate ? fixedCount : frameCount;

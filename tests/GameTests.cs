@@ -46,13 +46,13 @@ public class GameTests : TestGame {
 	public void SettingsAreSavedAndComeBack () {
 		Run("wait 2\nclick Settings\nslide Music 0.2");
 		Assert.Equal(0.2f, SoundManager.sharedInstance.source.volume);
-		Run("toggle Battery on\nclick Close");
+		Run("toggle Battery on\nslide Sound -2\nclick Close");
 		Assert.Equal(0.2f, PlayerPrefs.GetFloat("MusicVolume"));
 		Assert.Equal(0, PlayerPrefs.GetInt("QualityFocused"));
 		Assert.Equal(20, Application.targetFrameRate);
 		Restart();
 		string shown = Run("wait 2\nclick Settings\nshow");
-		Assert.Contains("Battery=on Quality=off Music=0.20 Sound=0.50", shown);
+		Assert.Contains("Battery=on Quality=off Music=0.20 Sound=0.00", shown);
 		Assert.Equal(0.2f, SoundManager.sharedInstance.source.volume);
 	}
 
@@ -185,8 +185,10 @@ public class GameTests : TestGame {
 
 	[Fact]
 	public void LostFightCanBeRetriedOrQuit () {
+		Run("wait 2");
+		State.currentlySelectedSpells[3] = SpellType.Soulwell;
 		Fight(14);
-		string shown = Run("wait 120\nshow");
+		string shown = Run("wait 42\ntap Dps3\nclick Spell3\nwait 78\nshow");
 		Assert.Contains(T("Gameplay.YouLose"), shown);
 		shown = Run("click Retry\nshow");
 		Assert.Contains("-- scene LoadingScene", shown);
