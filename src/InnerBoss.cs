@@ -216,7 +216,7 @@ public class InnerBoss {
 			ib.AddDebuff (rp.smallIconNecroticAura);
 			break;
 		case InnerBossOrder.Warchief:
-			ib = new InnerBoss ("11", 3, 2, 7, 6300, 16);
+			ib = new InnerBoss ("11", 2, 2, 7, 6300, 16);
 			ib.aoeDamage = 5;
 			ib.traits.Add (new Cleaver ());
 			ib.traits.Add (new Enrage ());
@@ -249,7 +249,7 @@ public class InnerBoss {
 			ib.AddDebuff (rp.smallIconDeathWeb);
 			break;
 		case InnerBossOrder.Jaelkiden:
-			ib = new InnerBoss ("14", 3, 3, 9, 9000, 18);
+			ib = new InnerBoss ("14", 2, 3, 9, 9000, 18);
 			ib.attackSpeed = 1.8f;
 			ib.traits.Add (new Cleaver ());
 			ib.traits.Add (new Enrage ());

@@ -40,6 +40,8 @@ public class BossTests : TestGame {
 			Assert.False (string.IsNullOrEmpty (boss.name) || boss.name.StartsWith ("Boss."), "name of " + index);
 			Assert.False (boss.longDescription.StartsWith ("Boss."), "description of " + index);
 			Assert.Equal (boss.numberOfTanks + boss.numberOfHealers + boss.numberOfDps, party.Count);
+			// The boss's targeting serves two tanks at the most.
+			Assert.InRange (party.Count (c => c.role == CharacterRole.Tank), 0, 2);
 			Sprite[] sprites = { boss.debuffSprite, boss.debuffSprite1, boss.debuffSprite2 };
 			string[] texts = { boss.debuffString, boss.debuffString1, boss.debuffString2 };
 			for (int d = 0; d < 3; d++) {

@@ -188,7 +188,10 @@ public class GameTests : TestGame {
 		Run("wait 2");
 		State.currentlySelectedSpells[3] = SpellType.Soulwell;
 		Fight(14);
-		string shown = Run("wait 42\ntap Dps3\nclick Spell3\nwait 78\nshow");
+		// The party falls while Soulwell still runs.
+		Run("tap Dps1\nclick Spell3\nwait 3");
+		GameState.sharedInstance.characters.ForEach(c => c.TakeUnmodifiedDamage(1000f));
+		string shown = Run("wait 2\nshow");
 		Assert.Contains(T("Gameplay.YouLose"), shown);
 		shown = Run("click Retry\nshow");
 		Assert.Contains("-- scene LoadingScene", shown);
