@@ -44,11 +44,13 @@ public class Aoe : BossTrait {
     }
 
     if (innerTimeToProc < 2 && didAnnounceAoe == false) {
+      didAnnounceAoe = true;
       UIManager.sharedInstance.SetStatusText (ResourceProvider.sharedInstance.languageManager.GetTextValue ("Boss.Ability.Yell.Aoe"));
     }
   }
 
   void Proc () {
+    didAnnounceAoe = false;
     // delay damage
     hostInnerBoss.hostBoss.StartCoroutine (DoDamage ());
     SoundManager.sharedInstance.PlayAoeSound ();

@@ -14,7 +14,7 @@ public class Blastwave : FrameEffect {
 		this.type = FrameEffectType.Blastwave;
 		this.durationLeft = 20.0f;
 		this.sprite = SpriteForType(this.type);
-		this.harmful = false;
+		this.harmful = true;
 		this.damagePerTick = 7.0f;
 		this.timeTillTick = 1.0f;
 		this.originalTimeTillTick = timeTillTick;

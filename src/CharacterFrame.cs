@@ -131,9 +131,8 @@ public class CharacterFrame : MonoBehaviour {
 	}
 
 	public void AddFrameEffect(FrameEffect effect) {
-		// Counts all effects, hidden ones too, so after three the new effect is stored but never
-		// drawn, even if a visible one later expires.
-		if (frameEffects.Count >= 3)
+		// With three icons shown, the new effect is stored but not drawn.
+		if (visibleFrameEffects.Count >= 3)
 			effect.shown = false;
 		else {
 			var effectPrefab = Instantiate(ResourceProvider.sharedInstance.frameEffectPrefab);

@@ -47,14 +47,14 @@ public class DebuffAlert : MonoBehaviour {
 		debuffImage0.sprite = image0;
 		debuffImage1.sprite = image1;
 		debuffImage2.sprite = image2;
+		debuffImage2.enabled = true;
 		debuffText0.text = text0;
 		debuffText1.text = text1;
 		debuffText2.text = text2;
 	}
 
 	/// <summary>
-	/// Reuses the three-slot group with the third image hidden; debuffImage2 is not re-enabled by
-	/// ShowThreeDebuffAlert, so a later three-debuff alert will not show it.
+	/// Reuses the three-slot group with the third image hidden; ShowThreeDebuffAlert shows it again.
 	/// </summary>
 	public void ShowTwoDebuffAlert(Sprite image0, Sprite image1, string text0, string text1) {
 		GameState.sharedInstance.paused = true;

@@ -40,11 +40,10 @@ public class FrameEffect {
 		frameEffect.type = type;
 		frameEffect.durationLeft = durationLeft;
 		frameEffect.sprite = frameEffect.SpriteForType(type);
-		// The 100 removed here is a fixed amount, independent of the absorb the HolyShield spell
-		// adds.
+		// Removes the 50 absorb that the HolyShield spell adds.
 		if (frameEffect.type == FrameEffectType.HolyShield) {
 			frameEffect.onRemoval = delegate(Character c) {
-				c.RemoveAbsorb(100.0f);
+				c.RemoveAbsorb(50.0f);
 			};
 		}
 

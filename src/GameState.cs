@@ -232,7 +232,7 @@ public class GameState : MonoBehaviour {
 		boss.TakeDamage (value);
 	}
 
-	private void FixedUpdate () {
+	private void UpdateKeys () {
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WP8Player ) {
 			if (Input.GetKeyDown(KeyCode.Escape)) {
 				if (UIManager.sharedInstance.debuffAlert.activeSelf) {
@@ -246,6 +246,7 @@ public class GameState : MonoBehaviour {
 	}
 
 	public void Update () {
+		UpdateKeys ();
 
 		if (paused) {
 			return;
@@ -363,7 +364,7 @@ public class GameState : MonoBehaviour {
 	public void DidWin () {
 		SoundManager.sharedInstance.PlayVictoryFanfare ();
 		finished = true;
-		UIManager.sharedInstance.UpdateHealAmountTexts (healAmount, (int) ((float) overhealAmount / (float) healAmount * 100), manaSpent);
+		UIManager.sharedInstance.UpdateHealAmountTexts (healAmount, healAmount > 0 ? (int) ((float) overhealAmount / (float) healAmount * 100) : 0, manaSpent);
 		UIManager.sharedInstance.ShowWinPanel ();
 
 		if (GlobalState.sharedInstance.DidUnlockTalentForKillingBoss ()) {

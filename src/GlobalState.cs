@@ -119,7 +119,7 @@ public class GlobalState : ISerializable {
     }
 
     public MapBossState[] BossesOnMapForMapIndex (int index) {
-        int bossesBeatenBeforeIndex = Mathf.Max(lastBossKilled - 5 * index, -1);
+        int bossesBeatenBeforeIndex = lastBossKilled - 5 * index;
         MapBossState[] states = new MapBossState[5];
         for (int i = 0; i < 5; i++) {
             if (i <= bossesBeatenBeforeIndex) {

@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Adds an absorb of 50 for 15 seconds. The HolyShield frame effect removes a fixed 100 absorb when
-/// it ends.
+/// Adds an absorb of 50 for 15 seconds. The HolyShield frame effect removes those 50 when it ends.
 /// </summary>
 public class HolyShield : Spell {
 

@@ -26,7 +26,7 @@ public class MainMenuSceneManager : MonoBehaviour
 		Localize();
 	}
 
-	private void FixedUpdate()
+	private void Update()
 	{
 		// The hardware back key closes an open settings panel first, and quits the app only when
 		// settings are hidden.

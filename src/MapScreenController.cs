@@ -217,7 +217,7 @@ public class MapScreenController : MonoBehaviour
         }
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WP8Player)
         {

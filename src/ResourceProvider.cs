@@ -194,14 +194,14 @@ public class ResourceProvider : MonoBehaviour
 
     public GameObject NextPoppingTextGreen()
     {
-        var text = pTextsGreen[0];
+        var text = pTextsGreen.Count > 0 ? pTextsGreen[0] : Instantiate(poppingTextGreen);
         pTextsGreen.Remove(text);
         text.SetActive(true);
         return text;
     }
     public GameObject NextPoppingTextRed()
     {
-        var text = pTextsRed[0];
+        var text = pTextsRed.Count > 0 ? pTextsRed[0] : Instantiate(poppingTextRed);
         pTextsRed.Remove(text);
         text.SetActive(true);
         return text;

@@ -273,9 +273,9 @@ public class Spellbook : MonoBehaviour {
 
     /// <summary>
     /// Hardware Back goes to the map and Menu goes to the main menu, only on Android and Windows
-    /// Phone. Polled in FixedUpdate, so a key press can be missed on frames with no physics step.
+    /// Phone.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
         if (Application.platform == RuntimePlatform.Android ||
             Application.platform == RuntimePlatform.WP8Player) 

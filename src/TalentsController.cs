@@ -193,7 +193,7 @@ public class TalentsController : MonoBehaviour
         alert.resetButtonText.text = ResourceProvider.sharedInstance.languageManager.GetTextValue("Talents.Reset");
     }
 
-    void FixedUpdate()
+    void Update()
     {
         // Only on Android and WP8 do the Escape and Menu keys return to the main menu.
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WP8Player)

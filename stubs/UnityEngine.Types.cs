@@ -80,10 +80,11 @@ namespace UnityEngine {
 
 	public enum KeyCode { None, Escape, Menu }
 
-	// Set by the host. An edge (button down or up, key down) is seen during its frame's Update and by one FixedUpdate step.
+	// Set by the host. A key down is seen only during its frame, as on the engine: by Update and by each FixedUpdate step run in
+	// that frame, so by none in a frame without a step. A button edge is seen during its frame's Update and by one FixedUpdate step.
 	public static class Input {
 		static bool held, wasHeld, down, up, fixedDown, fixedUp;
-		static HashSet<KeyCode> queued = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>(), fixedKeys = new HashSet<KeyCode>();
+		static HashSet<KeyCode> queued = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
 		public static Vector3 mousePosition { get; private set; }
 
 		public static void SetMouse(Vector3 position, bool held) { mousePosition = position; Input.held = held; }
@@ -91,18 +92,17 @@ namespace UnityEngine {
 		public static bool GetMouseButton(int button) { return held; }
 		public static bool GetMouseButtonDown(int button) { return Engine.inFixed ? fixedDown : down; }
 		public static bool GetMouseButtonUp(int button) { return Engine.inFixed ? fixedUp : up; }
-		public static bool GetKeyDown(KeyCode key) { return (Engine.inFixed ? fixedKeys : keys).Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
 		internal static void BeginFrame() {
 			down = held && !wasHeld; up = !held && wasHeld; wasHeld = held;
 			fixedDown |= down; fixedUp |= up;
 			keys = queued; queued = new HashSet<KeyCode>();
-			fixedKeys.UnionWith(keys);
 		}
-		internal static void EndFixedStep() { fixedDown = fixedUp = false; fixedKeys.Clear(); }
+		internal static void EndFixedStep() { fixedDown = fixedUp = false; }
 		internal static void Reset() {
 			held = wasHeld = down = up = fixedDown = fixedUp = false;
-			queued.Clear(); keys.Clear(); fixedKeys.Clear();
+			queued.Clear(); keys.Clear();
 			mousePosition = Vector3.zero;
 		}
 	}

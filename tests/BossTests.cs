@@ -222,6 +222,16 @@ public class BossTests : TestGame {
 	}
 
 	[Fact]
+	public void TheBlastersWaveIsDispelled () {
+		Fight (3);
+		Hold (4.5f);
+		Character host = party.Single (c => Has (c, FrameEffectType.Blastwave));
+		gs.ApplySpellDirectlyToCharacter (new Dispel (), host);
+		Engine.Run (0.1f);
+		Assert.False (Has (host, FrameEffectType.Blastwave));
+	}
+
+	[Fact]
 	public void JumpcurseJumpsWhenDispelledOrRunOut () {
 		Fight (0);
 		party [1].AddHarmfulFrameEffect (new Jumpcurse ());

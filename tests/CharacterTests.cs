@@ -39,6 +39,13 @@ public class CharacterTests : TestGame {
 		gs.DamageCharacterWithoutExtra (30f, c);
 		Assert.Equal (90f, c.health);
 		Assert.Equal (0.9f, c.healthBar.greenBarImage.fillAmount, 3);
+		// The first of two shields takes only its own 50 when it ends.
+		Cast (new HolyShield (), party [1]);
+		Engine.Run (3f);
+		Cast (new HolyShield (), party [1]);
+		Engine.Run (12.5f);
+		gs.DamageCharacterWithoutExtra (30f, party [1]);
+		Assert.Equal (100f, party [1].health);
 	}
 
 	[Fact]

@@ -54,6 +54,10 @@ public class GameTests : TestGame {
 		string shown = Run("wait 2\nclick Settings\nshow");
 		Assert.Contains("Battery=on Quality=off Music=0.20 Sound=0.00", shown);
 		Assert.Equal(0.2f, SoundManager.sharedInstance.source.volume);
+		// At 20 frames a second each frame runs two or three fixed steps: one back press only closes the settings.
+		Assert.DoesNotContain("-- the game quit", Run("key Escape"));
+		Assert.DoesNotContain("Music=", Run("show"));
+		Assert.Contains("-- the game quit", Run("key Escape"));
 	}
 
 	[Fact]
@@ -87,6 +91,7 @@ public class GameTests : TestGame {
 		string shown = Run("click Play\nshow");
 		Assert.Contains(InnerBoss.BossAtIndex(7).name, shown);
 		Assert.Contains("LeftArrow Back Continue 5=mapSkullDefeated 6=mapSkullDefeated 7=mapSkull 8=mapSkullLocked", shown);
+		Assert.All(State.BossesOnMapForMapIndex(2), s => Assert.Equal(MapBossState.Locked, s));
 		Assert.DoesNotContain(InnerBoss.BossAtIndex(8).name, Run("click 8\nshow"));
 		Assert.Contains("Map=map1", Run("click LeftArrow\nclick RightArrow\nshow"));
 		shown = Run("click LeftArrow\nclick 3\nshow");
@@ -149,6 +154,10 @@ public class GameTests : TestGame {
 		Assert.DoesNotContain(boss.debuffString, Run("key Escape\nshow"));
 		Assert.False(GameState.sharedInstance.paused);
 		Assert.Contains("\n  " + T("Gameplay.Paused") + "\n", Run("key Escape\nshow"));
+		// A three-debuff alert after a two-debuff one shows its third image again.
+		Run("click Resume");
+		GameState.sharedInstance.LoadBoss(9);
+		Assert.Contains("DebuffImage2=" + GameState.sharedInstance.boss.innerBoss.debuffSprite2.name, Run("click Info\nshow"));
 	}
 
 	[Fact]
