@@ -57,21 +57,21 @@ public class FrameEffect {
 	public static FrameEffect FrameEffectOfType(FrameEffectType type) {
 		switch (type) {
 		case FrameEffectType.Plague:
-			return new Plague() as FrameEffect;
+			return new Plague();
 		case FrameEffectType.InfusionCurse:
-			return new InfusionCurse() as FrameEffect;
+			return new InfusionCurse();
 		case FrameEffectType.Jumpcurse:
-			return new Jumpcurse() as FrameEffect;
+			return new Jumpcurse();
 		case FrameEffectType.Impale:
-			return new Impale() as FrameEffect;
+			return new Impale();
 		case FrameEffectType.Blastwave:
-			return new Blastwave() as FrameEffect;
+			return new Blastwave();
 		case FrameEffectType.UberCurse:
-			return new UberCurse() as FrameEffect;
+			return new UberCurse();
 		case FrameEffectType.DeathCurse:
-			return new DeathCurse() as FrameEffect;
+			return new DeathCurse();
 		case FrameEffectType.NecroticCurse:
-			return new NecroticCurse() as FrameEffect;
+			return new NecroticCurse();
 		default:
 			return null;
 		}

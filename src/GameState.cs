@@ -364,7 +364,7 @@ public class GameState : MonoBehaviour {
 	public void DidWin () {
 		SoundManager.sharedInstance.PlayVictoryFanfare ();
 		finished = true;
-		UIManager.sharedInstance.UpdateHealAmountTexts (healAmount, healAmount > 0 ? (int) ((float) overhealAmount / (float) healAmount * 100) : 0, manaSpent);
+		UIManager.sharedInstance.UpdateHealAmountTexts (healAmount, healAmount > 0 ? (int) ((float) overhealAmount / healAmount * 100) : 0, manaSpent);
 		UIManager.sharedInstance.ShowWinPanel ();
 
 		if (GlobalState.sharedInstance.DidUnlockTalentForKillingBoss ()) {

@@ -137,37 +137,37 @@ public class GlobalState : ISerializable {
     public List<Spell> AvailableSpells () {
         List<Spell> spellList = new List<Spell> ();
         // No boss order is defaults.
-        spellList.Add((Spell) new Renew());
-        spellList.Add((Spell) new GreaterHeal());
+        spellList.Add(new Renew());
+        spellList.Add(new GreaterHeal());
         // Order for rest of spells.
         InnerBossOrder lastBoss = (InnerBossOrder) lastBossKilled;
 
         if ((int) lastBoss >= 0) {
-            spellList.Add((Spell) new HealingCircle());
+            spellList.Add(new HealingCircle());
         }
         if ((int) lastBoss >= 1) {
-            spellList.Add((Spell) new Dispel());
+            spellList.Add(new Dispel());
         }
         if ((int) lastBoss >= 2) {
-            spellList.Add((Spell) new FlashHeal());
+            spellList.Add(new FlashHeal());
         }
         if ((int) lastBoss >= 3) {
-            spellList.Add((Spell) new HealingSong());
+            spellList.Add(new HealingSong());
         }
         if ((int) lastBoss >= 4) {
-            spellList.Add((Spell) new AngelSpell());
+            spellList.Add(new AngelSpell());
         }
         if ((int) lastBoss >= 5) {
-            spellList.Add((Spell) new HolyShield());
+            spellList.Add(new HolyShield());
         }
         if ((int) lastBoss >= 6) {
-            spellList.Add((Spell) new HolySeal());
+            spellList.Add(new HolySeal());
         }
         if ((int) lastBoss >= 8) {
-            spellList.Add((Spell) new DoubleHeal());
+            spellList.Add(new DoubleHeal());
         }
         if ((int) lastBoss >= 10) {
-            spellList.Add((Spell) new Soulwell());
+            spellList.Add(new Soulwell());
         }
 
         return spellList;
@@ -189,31 +189,31 @@ public class GlobalState : ISerializable {
         }
 
         if ((int) selectedBoss == 0) {
-            addedSpells.Add((Spell) new HealingCircle());
+            addedSpells.Add(new HealingCircle());
         }
         if (selectedBoss == InnerBossOrder.Xyonia) {
-            addedSpells.Add((Spell) new Dispel());
+            addedSpells.Add(new Dispel());
         }
         if (selectedBoss == InnerBossOrder.Dreadlord) {
-            addedSpells.Add((Spell) new FlashHeal());
+            addedSpells.Add(new FlashHeal());
         }
         if (selectedBoss == InnerBossOrder.Firestrasz) {
-            addedSpells.Add((Spell) new HealingSong());
+            addedSpells.Add(new HealingSong());
         }
         if (selectedBoss == InnerBossOrder.Batchwerk) {
-            addedSpells.Add((Spell) new AngelSpell());
+            addedSpells.Add(new AngelSpell());
         }
         if (selectedBoss == InnerBossOrder.Lucifer) {
-            addedSpells.Add((Spell) new HolyShield());
+            addedSpells.Add(new HolyShield());
         }
         if (selectedBoss == InnerBossOrder.Xxeamna) {
-            addedSpells.Add((Spell) new HolySeal());
+            addedSpells.Add(new HolySeal());
         }
         if (selectedBoss == InnerBossOrder.Mushroom) {
-            addedSpells.Add((Spell) new DoubleHeal());
+            addedSpells.Add(new DoubleHeal());
         }
         if (selectedBoss == InnerBossOrder.Dreamrunner) {
-            addedSpells.Add((Spell) new Soulwell());
+            addedSpells.Add(new Soulwell());
         }
 
         return addedSpells;

@@ -144,7 +144,7 @@ public class Spellbook : MonoBehaviour {
     /// which exists only when the bottom entry is enabled.
     /// </summary>
     public void DidClickSpell(Image clickedImage) {
-        GameObject spawnedObject = (GameObject) Instantiate(spellImagePrefab);
+        GameObject spawnedObject = Instantiate(spellImagePrefab);
 		if (clickedImage.gameObject.tag == "topSpell") {
 			Spell topSpell = availableSpells[currentPage * 2];
 			selectedSpellType = topSpell.type;
