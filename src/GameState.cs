@@ -31,8 +31,8 @@ public class GameState : MonoBehaviour {
 		ResourceProvider.sharedInstance.SetupPoppingTexts ();
 		debugMode = GlobalState.sharedInstance.debugMode;
 		if (GlobalState.sharedInstance.tutorialMode) {
-			LoadBoss (-9000);
-			GlobalState.sharedInstance.selectedBossIndex = -9000;
+			LoadBoss ((int) InnerBossOrder.TutorialBoss);
+			GlobalState.sharedInstance.selectedBossIndex = (int) InnerBossOrder.TutorialBoss;
 		} else {
 			LoadBoss (GlobalState.sharedInstance.selectedBossIndex);
 		}

@@ -142,31 +142,31 @@ public class GlobalState : ISerializable {
         // Order for rest of spells.
         InnerBossOrder lastBoss = (InnerBossOrder) lastBossKilled;
 
-        if ((int) lastBoss >= 0) {
+        if (lastBoss >= InnerBossOrder.Corey) {
             spellList.Add(new HealingCircle());
         }
-        if ((int) lastBoss >= 1) {
+        if (lastBoss >= InnerBossOrder.Xyonia) {
             spellList.Add(new Dispel());
         }
-        if ((int) lastBoss >= 2) {
+        if (lastBoss >= InnerBossOrder.Dreadlord) {
             spellList.Add(new FlashHeal());
         }
-        if ((int) lastBoss >= 3) {
+        if (lastBoss >= InnerBossOrder.Firestrasz) {
             spellList.Add(new HealingSong());
         }
-        if ((int) lastBoss >= 4) {
+        if (lastBoss >= InnerBossOrder.Batchwerk) {
             spellList.Add(new AngelSpell());
         }
-        if ((int) lastBoss >= 5) {
+        if (lastBoss >= InnerBossOrder.Lucifer) {
             spellList.Add(new HolyShield());
         }
-        if ((int) lastBoss >= 6) {
+        if (lastBoss >= InnerBossOrder.Xxeamna) {
             spellList.Add(new HolySeal());
         }
-        if ((int) lastBoss >= 8) {
+        if (lastBoss >= InnerBossOrder.Mushroom) {
             spellList.Add(new DoubleHeal());
         }
-        if ((int) lastBoss >= 10) {
+        if (lastBoss >= InnerBossOrder.Dreamrunner) {
             spellList.Add(new Soulwell());
         }
 
@@ -188,7 +188,7 @@ public class GlobalState : ISerializable {
             return addedSpells;
         }
 
-        if ((int) selectedBoss == 0) {
+        if (selectedBoss == InnerBossOrder.Corey) {
             addedSpells.Add(new HealingCircle());
         }
         if (selectedBoss == InnerBossOrder.Xyonia) {

@@ -156,7 +156,7 @@ public class Spellbook : MonoBehaviour {
 		// Parented to the first Canvas found so the dragged copy draws in UI space; scale is reset
 		// because reparenting can carry over the parent's scale.
 		spawnedObject.transform.SetParent(FindObjectOfType<Canvas>().transform);
-		spawnedObject.transform.localScale = new Vector3(1f, 1f, 1f);
+		spawnedObject.transform.localScale = Vector3.one;
 		spawnedObject.transform.position = clickedImage.gameObject.transform.position;
 
         spawnedImage = spawnedObject.GetComponent<Image>();
