@@ -509,13 +509,12 @@ public class GameState : MonoBehaviour {
 	}
 
 	public bool HasAnyFrameEffectOfType (FrameEffectType type) {
-		bool has = false;
 		foreach (Character character in characters) {
 			if (character.frame.HasFrameEffectOfType (type) != null) {
 				return true;
 			}
 		}
-		return has;
+		return false;
 	}
 
 	private void CheckLastBoss () {

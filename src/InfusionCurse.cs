@@ -21,7 +21,7 @@ public class InfusionCurse : FrameEffect {
 
 		// A tick fires whenever durationLeft drops below 40 minus ticksDone, so one per second
 		// from 4 seconds after application.
-		if (durationLeft < (40 - ticksDone * 1)) {
+		if (durationLeft < (40 - ticksDone)) {
 			// Damage grows by 2 per tick and is capped at 22: 0, 2, 4 and so on.
 			Trigger(Mathf.Min(ticksDone * 2, 22));
 			// The damage modifier rises by 20 per tick: 20, then 40, then 60.

@@ -91,11 +91,10 @@ public class MainMenuSceneManager : MonoBehaviour
 
 	public void InAppButtonPressed()
 	{
-		GameObject inAppPurchaseAlert = Instantiate<GameObject>(ResourceProvider.sharedInstance.purchaseAlertPrefab);
-		inAppPurchaseAlert.transform.SetParent(FindObjectOfType<Canvas>().transform, false);
 		// Kept so that ShowPurchaseResultAlert can close the purchase popup before it shows the
 		// result.
-		inAppAlert = inAppPurchaseAlert;
+		inAppAlert = Instantiate<GameObject>(ResourceProvider.sharedInstance.purchaseAlertPrefab);
+		inAppAlert.transform.SetParent(FindObjectOfType<Canvas>().transform, false);
 	}
 
 	public void ShowPurchaseResultAlert(bool succeeded, string reason)

@@ -164,17 +164,12 @@ public class ResourceProvider : MonoBehaviour
 
     public Sprite SpriteForTalentType(TalentType type, bool grayscale)
     {
-        Sprite result = null;
-
-
         Sprite[] colorSprites = { luckyHeals, rapidMind, focusedHealing, invigoration, expansiveCircle, tripleHeal, secondBreath, combatWounds };
         Sprite[] grayscaleSprites = { luckyHealsG, rapidMindG, focusedHealingG, invigorationG, expansiveCircleG, tripleHealG, secondBreathG, combatWoundsG };
 
         Sprite[] array = grayscale ? grayscaleSprites : colorSprites;
 
-        result = array[(int)type];
-
-        return result;
+        return array[(int)type];
     }
 
     public void SetupPoppingTexts()
@@ -188,7 +183,7 @@ public class ResourceProvider : MonoBehaviour
             newText.SetActive(false);
             var newTextR = Instantiate(poppingTextRed);
             pTextsRed.Add(newTextR);
-            newTextR.gameObject.SetActive(false);
+            newTextR.SetActive(false);
         }
     }
 
@@ -223,10 +218,9 @@ public class ResourceProvider : MonoBehaviour
     {
         Font result = latinFont;
 
-        LanguageManager lm = languageManager;
-        if (lm.LoadedLanguage == "ru-RU")
+        if (languageManager.LoadedLanguage == "ru-RU")
             result = russianFont;
-        else if (lm.LoadedLanguage == "ja")
+        else if (languageManager.LoadedLanguage == "ja")
             result = japaneseFont;
 
         return result;
@@ -234,9 +228,8 @@ public class ResourceProvider : MonoBehaviour
 
     public void ChangeLanguageTo(string language)
     {
-        LanguageManager manager = languageManager;
         //Change the actual language
-        manager.ChangeLanguage(language);
+        languageManager.ChangeLanguage(language);
         FindObjectOfType<MainMenuSceneManager>().Localize();
 
         SaveLanguage();

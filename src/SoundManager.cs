@@ -29,8 +29,7 @@ public class SoundManager : MonoBehaviour
         }
         else
         {
-            if (
-                (this != _instance))
+            if (this != _instance)
                 Destroy(gameObject);
         }
     }

@@ -71,21 +71,21 @@ public class Spellbook : MonoBehaviour {
 			topSpellText.text = availableSpells[currentPage * 2].SpellText();
 
 			if (availableSpells.Count > currentPage * 2 + 1) {
-                bottomSpellImage.GetComponent<Image>().enabled = true;
+                bottomSpellImage.enabled = true;
 				bottomSpellImage.sprite = availableSpells[currentPage * 2 + 1].SpellSprite();
 				bottomSpellManaText.text = availableSpells[currentPage * 2 + 1].cost.ToString();
 				bottomSpellCastText.text = availableSpells[currentPage * 2 + 1].castTime.ToString();
 				bottomSpellText.text = availableSpells[currentPage * 2 + 1].SpellText();
-                bottomSpellManaOrb.GetComponent<Image>().enabled = true;
-                bottomSpellClock.GetComponent<Image>().enabled = true;
+                bottomSpellManaOrb.enabled = true;
+                bottomSpellClock.enabled = true;
             } else {
 				bottomSpellImage.sprite = null;
-                bottomSpellImage.GetComponent<Image>().enabled = false;
+                bottomSpellImage.enabled = false;
 				bottomSpellManaText.text = string.Empty;
 				bottomSpellCastText.text = string.Empty;
 				bottomSpellText.text = string.Empty;
-                bottomSpellManaOrb.GetComponent<Image>().enabled = false;
-                bottomSpellClock.GetComponent<Image>().enabled = false;
+                bottomSpellManaOrb.enabled = false;
+                bottomSpellClock.enabled = false;
             }
 		}
 	}

@@ -292,18 +292,13 @@ public class UIManager : MonoBehaviour {
   /// ready.
   /// </summary>
   public void CalculateCooldowns() {
-    // Only used as the value true in the global-cooldown test below; it never causes an early
-    // return.
-    bool shouldReturnEarly = true;
-
     if (GameState.sharedInstance.paused) {
       return;
     }
 
     for (int i=0; i<cooldowns.Length; i++) {
-      float? s = cooldowns[i];
       // Value throws if a slot is null; the arrays are only ever filled with numbers.
-      float cd = s.Value;
+      float cd = cooldowns[i].Value;
       Image spellImage = spellButtonsImages[i];
 
       if (cd > 0f) {
@@ -313,7 +308,7 @@ public class UIManager : MonoBehaviour {
         Spell sp = selectedSpells[i];
 
         if (cd > 0f && spellImage != null) {
-          if (cooldownsAreGlobal[i] == shouldReturnEarly) {
+          if (cooldownsAreGlobal[i] == true) {
             // With a 1.5 s global cooldown and 0.5 s left: (1.5 - 0.5) % 1.5 / 1.5 = 0.67 filled.
             spellImage.fillAmount = ((Player.globalDuration - cd) % Player.globalDuration) / Player.globalDuration;
           } else {
@@ -354,8 +349,7 @@ public class UIManager : MonoBehaviour {
   /// </summary>
   public void AddGlobalCooldown() {
     for (int i=0; i<cooldowns.Length; i++) {
-      float? s = cooldowns[i];
-      float cd = s.Value;
+      float cd = cooldowns[i].Value;
 
       if (cd < Player.globalDuration) {
         cooldowns[i] = Player.globalDuration;
