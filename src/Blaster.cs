@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Blaster : BossTrait {
 
-  bool didAnnouncePlague = false;
+  bool didAnnounceBlastwave = false;
 
   public float cooldown {
     get {
@@ -32,14 +32,14 @@ public class Blaster : BossTrait {
       innerTimeToProc = timeToProc;
     }
     // The flag makes the yell show once per cycle; Proc clears it for the next one.
-    if (innerTimeToProc < 2 && !didAnnouncePlague) {
-      didAnnouncePlague = true;
+    if (innerTimeToProc < 2 && !didAnnounceBlastwave) {
+      didAnnounceBlastwave = true;
       UIManager.sharedInstance.SetStatusText (ResourceProvider.sharedInstance.languageManager.GetTextValue ("Boss.Ability.Yell.Blaster"));
     }
   }
 
   void Proc () {
-    didAnnouncePlague = false;
+    didAnnounceBlastwave = false;
     GameState.sharedInstance.ApplyHarmfulFrameEffectToRandomCharacter (new Blastwave (), true);
     UIManager.sharedInstance.SetStatusText (string.Empty);
 

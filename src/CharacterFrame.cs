@@ -135,14 +135,14 @@ public class CharacterFrame : MonoBehaviour {
 		if (visibleFrameEffects.Count >= 3)
 			effect.shown = false;
 		else {
-			var effectPrefab = Instantiate(ResourceProvider.sharedInstance.frameEffectPrefab);
-			effectPrefab.GetComponent<SpriteRenderer>().sprite = effect.sprite;
-			effectPrefab.transform.position = FrameEffectCalculatedPosition();
-			effectPrefab.transform.SetParent(gameObject.transform);
+			var effectObject = Instantiate(ResourceProvider.sharedInstance.frameEffectPrefab);
+			effectObject.GetComponent<SpriteRenderer>().sprite = effect.sprite;
+			effectObject.transform.position = FrameEffectCalculatedPosition();
+			effectObject.transform.SetParent(gameObject.transform);
 
-			visibleFrameEffects.Add(effectPrefab);
+			visibleFrameEffects.Add(effectObject);
 
-			effect.visibleObject = effectPrefab;
+			effect.visibleObject = effectObject;
 			effect.shown = true;
 		}
 
@@ -172,29 +172,29 @@ public class CharacterFrame : MonoBehaviour {
 	}
 
 	public void AssignRole(CharacterRole role) {
-		var rolePrefab = Instantiate(ResourceProvider.sharedInstance.rolePrefab);
+		var roleObject = Instantiate(ResourceProvider.sharedInstance.rolePrefab);
 
 		switch (role) {
 		case CharacterRole.Tank:
-			rolePrefab.GetComponent<SpriteRenderer>().sprite = ResourceProvider.sharedInstance.roleTank;
+			roleObject.GetComponent<SpriteRenderer>().sprite = ResourceProvider.sharedInstance.roleTank;
 			break;
 			
 		case CharacterRole.Healer:
-			rolePrefab.GetComponent<SpriteRenderer>().sprite = ResourceProvider.sharedInstance.roleHealer;
+			roleObject.GetComponent<SpriteRenderer>().sprite = ResourceProvider.sharedInstance.roleHealer;
 			break;
 			
 		case CharacterRole.Melee:
-			rolePrefab.GetComponent<SpriteRenderer>().sprite = ResourceProvider.sharedInstance.roleMelee;
+			roleObject.GetComponent<SpriteRenderer>().sprite = ResourceProvider.sharedInstance.roleMelee;
 			break;
 			
 		case CharacterRole.Ranged:
-			rolePrefab.GetComponent<SpriteRenderer>().sprite = ResourceProvider.sharedInstance.roleRanged;
+			roleObject.GetComponent<SpriteRenderer>().sprite = ResourceProvider.sharedInstance.roleRanged;
 			break;
 		}
 
-		rolePrefab.transform.position = rolePosition.transform.position;
+		roleObject.transform.position = rolePosition.transform.position;
 		// Parented to the role anchor so the icon moves with the frame.
-		rolePrefab.transform.SetParent(rolePosition.transform);
+		roleObject.transform.SetParent(rolePosition.transform);
 	}
 	
 	/// <summary>

@@ -431,19 +431,19 @@ public class Chat : MonoBehaviour {
 		// channels; duplicate entries in names make those names likelier.
 		var name = names[Random.Range(0, names.Length)];
 		var nameWhisper = names[Random.Range(0, names.Length)];
-		var texts = winTexts[Random.Range(0, winTexts.Length)];
+		var text = winTexts[Random.Range(0, winTexts.Length)];
 
 		// Four equally likely channels, 25% each.
 		var channelRandom = Random.Range(0, 4);
 	
 		if (channelRandom == 0) {
-			AddLineGuild("["+name+"]: "+texts, delay);
+			AddLineGuild("["+name+"]: "+text, delay);
 		} else if (channelRandom == 1) {
-			AddLineRaid("["+name+"]: "+texts, delay);
+			AddLineRaid("["+name+"]: "+text, delay);
 		} else if (channelRandom == 2) {
-			AddLineYell("["+name+"] yells: "+texts, delay);
+			AddLineYell("["+name+"] yells: "+text, delay);
 		} else {
-			AddLineWhisper("From: ["+nameWhisper+"]: "+texts, delay);
+			AddLineWhisper("From: ["+nameWhisper+"]: "+text, delay);
 		}
 	}
 
@@ -457,19 +457,19 @@ public class Chat : MonoBehaviour {
 	void ShowNextLoseLineWithDelay(float delay) {
 		var name = names[Random.Range(0, names.Length)];
 		var nameWhisper = names[Random.Range(0, names.Length)];
-		var texts = loseTexts[Random.Range(0, loseTexts.Length)];
+		var text = loseTexts[Random.Range(0, loseTexts.Length)];
 		
 		// Raid takes both 1 and 4, so raid is 40% and whisper, yell and guild are 20% each.
 		var channelRandom = Random.Range(0, 5);
 		
 		if (channelRandom == 0) {
-			AddLineWhisper("From: ["+nameWhisper+"]: "+texts, delay);
+			AddLineWhisper("From: ["+nameWhisper+"]: "+text, delay);
 		} else if (channelRandom == 1 || channelRandom == 4) {
-			AddLineRaid("["+name+"]: "+texts, delay);
+			AddLineRaid("["+name+"]: "+text, delay);
 		} else if (channelRandom == 2) {
-			AddLineYell("["+name+"] yells: "+texts, delay);
+			AddLineYell("["+name+"] yells: "+text, delay);
 		} else {
-			AddLineGuild("["+name+"]: "+texts, delay);
+			AddLineGuild("["+name+"]: "+text, delay);
 		}
 	}
 	

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class ChromaticCurser : BossTrait {
 
   public float tickDamage;
-  bool didAnnouncePlague = false;
+  bool didAnnounceChromaCurse = false;
   /// <summary>
   /// Starts at 1 second so the first curse check comes one second in.
   /// </summary>
@@ -38,8 +38,8 @@ public class ChromaticCurser : BossTrait {
       Proc ();
       innerTimeToProc = timeToProc;
     }
-    if (innerTimeToProc < 2 && !didAnnouncePlague) {
-      didAnnouncePlague = true;
+    if (innerTimeToProc < 2 && !didAnnounceChromaCurse) {
+      didAnnounceChromaCurse = true;
       UIManager.sharedInstance.SetStatusText (ResourceProvider.sharedInstance.languageManager.GetTextValue ("Boss.Ability.Yell.Chromatic"));
     }
 
@@ -53,7 +53,7 @@ public class ChromaticCurser : BossTrait {
   }
 
   void Proc () {
-    didAnnouncePlague = false;
+    didAnnounceChromaCurse = false;
     UIManager.sharedInstance.SetStatusText (string.Empty);
     // Four separate calls, so one character can end up with both colours or with the same colour
     // twice.

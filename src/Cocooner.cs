@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Cocooner : BossTrait {
 
-  bool didAnnouncePlague = false;
+  bool didAnnounceDeathWeb = false;
 
   public float cooldown {
     get {
@@ -31,8 +31,8 @@ public class Cocooner : BossTrait {
       Proc ();
       innerTimeToProc = timeToProc;
     }
-    if (innerTimeToProc < 2 && !didAnnouncePlague) {
-      didAnnouncePlague = true;
+    if (innerTimeToProc < 2 && !didAnnounceDeathWeb) {
+      didAnnounceDeathWeb = true;
       UIManager.sharedInstance.SetStatusText (ResourceProvider.sharedInstance.languageManager.GetTextValue ("Boss.Ability.Yell.Cocooner"));
     }
   }
@@ -41,7 +41,7 @@ public class Cocooner : BossTrait {
   /// Clears the announce flag so the next cycle's yell is shown again.
   /// </summary>
   void Proc () {
-    didAnnouncePlague = false;
+    didAnnounceDeathWeb = false;
     GameState.sharedInstance.ApplyHarmfulFrameEffectToRandomCharacter (new DeathWeb (), false);
 
   }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CurseInfuser : BossTrait {
 
-  bool didAnnouncePlague = false;
+  bool didAnnounceInfusionCurse = false;
 
   /// <summary>
   /// Setting the cooldown also resets the current countdown to the full value.
@@ -33,14 +33,14 @@ public class CurseInfuser : BossTrait {
       Proc ();
       innerTimeToProc = timeToProc;
     }
-    if (innerTimeToProc < 2 && !didAnnouncePlague) {
-      didAnnouncePlague = true;
+    if (innerTimeToProc < 2 && !didAnnounceInfusionCurse) {
+      didAnnounceInfusionCurse = true;
       UIManager.sharedInstance.SetStatusText (ResourceProvider.sharedInstance.languageManager.GetTextValue ("Boss.Ability.Yell.Curser"));
     }
   }
 
   void Proc () {
-    didAnnouncePlague = false;
+    didAnnounceInfusionCurse = false;
     UIManager.sharedInstance.SetStatusText (string.Empty);
     GameState.sharedInstance.ApplyHarmfulFrameEffectToRandomCharacter (new InfusionCurse (), false);
 

@@ -108,8 +108,8 @@ public class GameState : MonoBehaviour {
 	}
 
 	public void TakeDamage (float value) {
-		int np = NumberOfAliveCharacters();
-		if (np > 0) {
+		int aliveCharacters = NumberOfAliveCharacters();
+		if (aliveCharacters > 0) {
 			Character victim = RandomAliveCharacter ();
 			victim.TakeDamage (value);
 		}
@@ -202,13 +202,13 @@ public class GameState : MonoBehaviour {
 	}
 
 	public void DamageRandomCharacter (float value, bool damagesTanks) {
-		int np = NumberOfAliveCharacters();
-		if (np > 0) {
+		int aliveCharacters = NumberOfAliveCharacters();
+		if (aliveCharacters > 0) {
 			Character victim = RandomAliveCharacter ();
 			if (!damagesTanks && victim.role == CharacterRole.Tank) {
 				while (victim.role == CharacterRole.Tank) {
 					victim = RandomAliveCharacter ();
-					if (np < 3) {
+					if (aliveCharacters < 3) {
 						break;
 					}
 				}
@@ -414,8 +414,8 @@ public class GameState : MonoBehaviour {
 	}
 
 	public void ApplyHarmfulFrameEffectToRandomCharacter (FrameEffect effect, bool appliesToTanks) {
-		int np = NumberOfAliveCharacters();
-		if (np > 0) {
+		int aliveCharacters = NumberOfAliveCharacters();
+		if (aliveCharacters > 0) {
 			Character ch = RandomAliveCharacter ();
 			bool hasIt = true;
 			int i = 0;

@@ -62,8 +62,8 @@ public class GlobalState : ISerializable {
 				||	Application.platform == RuntimePlatform.OSXEditor
 				||	Application.platform == RuntimePlatform.WindowsEditor
 			){
-				XmlSerializer binaryWriter = new XmlSerializer( typeof(GlobalState) ) ;
-				binaryWriter.Serialize( sw, this ) ;
+				XmlSerializer xmlWriter = new XmlSerializer( typeof(GlobalState) ) ;
+				xmlWriter.Serialize( sw, this ) ;
 			} else {
 				BinaryFormatter binaryWriter = new BinaryFormatter ();
 				binaryWriter.Serialize( sw.BaseStream, this) ;
@@ -87,8 +87,8 @@ public class GlobalState : ISerializable {
 					||	Application.platform == RuntimePlatform.OSXEditor
 					||	Application.platform == RuntimePlatform.WindowsEditor
 				){
-					XmlSerializer binaryReader = new XmlSerializer (typeof(GlobalState)) ;
-					loadedState = binaryReader.Deserialize(sr.BaseStream) as GlobalState ;
+					XmlSerializer xmlReader = new XmlSerializer (typeof(GlobalState)) ;
+					loadedState = xmlReader.Deserialize(sr.BaseStream) as GlobalState ;
 				} else {
 					BinaryFormatter binaryReader = new BinaryFormatter();
 					loadedState = (GlobalState)binaryReader.Deserialize(sr.BaseStream) ;

@@ -207,8 +207,8 @@ public class Spellbook : MonoBehaviour {
         bool shouldRenderSpell = true;
 
 		// Check whether the spell is already selected
-		foreach (Spell availableSpell in currentSpells) {
-			if (availableSpell.type == type && type != SpellType.None) {
+		foreach (Spell currentSpell in currentSpells) {
+			if (currentSpell.type == type && type != SpellType.None) {
 				shouldRenderSpell = false;
                 ShowAlert(ResourceProvider.sharedInstance.languageManager.GetTextValue("Spellbook.Error"), 
                           ResourceProvider.sharedInstance.languageManager.GetTextValue("Spellbook.AlreadySelected"),

@@ -78,9 +78,9 @@ public class UIManager : MonoBehaviour {
     selectedSpells = new List<Spell>();
 
     if (GlobalState.sharedInstance.tutorialMode) {
-      Spell SS = Spell.SpellOfType(SpellType.SlowHeal);
+      Spell slowHeal = Spell.SpellOfType(SpellType.SlowHeal);
 
-      selectedSpells.Add(SS);
+      selectedSpells.Add(slowHeal);
 
       selectedSpells.Add(Spell.SpellOfType(SpellType.None));
       selectedSpells.Add(Spell.SpellOfType(SpellType.None));
@@ -90,8 +90,8 @@ public class UIManager : MonoBehaviour {
       Destroy(darkSpellButtonsImages[2]);
       Destroy(darkSpellButtonsImages[3]);
 
-      spellButtonsImages[0].sprite = SS.SpellSprite();
-      darkSpellButtonsImages[0].sprite = SS.SpellSprite();
+      spellButtonsImages[0].sprite = slowHeal.SpellSprite();
+      darkSpellButtonsImages[0].sprite = slowHeal.SpellSprite();
       Destroy(spellButtonsImages[1]);
       Destroy(spellButtonsImages[2]);
       Destroy(spellButtonsImages[3]);
